@@ -47,16 +47,17 @@ public class JobTests
     [Fact]
     public void SoundEffectsSettingSwitchesTheLevelsSources()
     {
+        var sources = new[] { "Sandstorm", "weirdnoise", "paper", "ambient" };
         Play("click soundOffClick");
         StartLevel();
-        Assert.All(new[] { "Sandstorm", "weirdnoise", "paper", "ambient" }, n => Assert.False(Get<AudioSource>(n).enabled));
+        Assert.All(sources, n => Assert.False(Get<AudioSource>(n).enabled));
         Play("d 2", "e");
         Assert.True(Ui(2).activeSelf);
         Assert.Equal(0, Heard("paper"));
         Program.Boot();
         Play("click soundOffClick", "click soundOnClick");
         StartLevel();
-        Assert.All(new[] { "Sandstorm", "weirdnoise", "paper", "ambient" }, n => Assert.True(Get<AudioSource>(n).enabled));
+        Assert.All(sources, n => Assert.True(Get<AudioSource>(n).enabled));
     }
 
     [Fact]
