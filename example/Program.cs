@@ -160,10 +160,10 @@ public static class Program
         c.AddComponent<CharacterController>().size = new Vector3(1, 2, 1);
         c.AddComponent<AudioSource>();
         c.AddComponent<Animations>().speed = 4;
-        var n1 = c.AddComponent<NoteReading>();
-        n1.weapon = weapon;
-        n1.bulletprefab = bullet;
-        n1.bloodImage = blood;
+        var reading = c.AddComponent<NoteReading>();
+        reading.weapon = weapon;
+        reading.bulletprefab = bullet;
+        reading.bloodImage = blood;
         var t = c.AddComponent<TakeWeapon>();
         t.enabled = false;
         t.weapon = weapon;
