@@ -7,12 +7,12 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of ../shared/JOBS.md, played on the example's scenes as a player plays them; then the rules they rest on.
-public class JobTests
+// One test for each thing the game does, played on the example's scenes as a player plays them; then the rules they rest on.
+public class GameTests
 {
     readonly List<string> heard = new();
 
-    public JobTests()
+    public GameTests()
     {
         Program.Boot();
         AudioSource.started = a => heard.Add(a.gameObject.name);
